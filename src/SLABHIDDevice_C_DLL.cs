@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 namespace SLAB_HID_DEVICE
